@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Settings : MonoBehaviour
+{
+	[Header("Graphics Settings")]
+	public int qualityLevel;
+
+	public Vector2 resolution = Vector2.zero;
+
+	private void Start()
+	{
+	}
+}
