@@ -236,9 +236,9 @@ public class CameraController : MonoBehaviour
                 //move
                 if (hit.transform.gameObject.layer == 8)
                 {
-                    Vector3 pos = hit.point;
-                    pos.y = 0;
-                    GUIController.current.moveShipsTowards(pos);
+                    Vector3 groundPos = hit.point;
+                    groundPos.y = 0;
+                    GUIController.current.moveShipsTowards(groundPos);
                 }
                 else
                 //attack

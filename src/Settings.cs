@@ -9,5 +9,10 @@ public class Settings : MonoBehaviour
 
 	private void Start()
 	{
+		QualitySettings.SetQualityLevel(qualityLevel);
+		if (resolution != Vector2.zero)
+		{
+			Screen.SetResolution((int)resolution.x, (int)resolution.y, true);
+		}
 	}
 }

@@ -235,7 +235,7 @@ public class ShipController : MonoBehaviour {
             AI ai = GetComponent<AI>();
             if (ai != null) {
                 attackers.Add(damager);
-                if (ai.AIState == AI.State.NONE) {
+                if (ai.AIState == AI.State.IDLE) {
                     ai.changeStateToAttacked();
                 }
             }
