@@ -152,10 +152,17 @@ namespace UnityEngine
 			if (value) Engine.Wake(this);
 		}
 
+		// A name, or an a/b path that ends at the object, among the active objects.
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in Engine.Live())
-				if (go.name == name) return go;
+			{
+				Transform t = go.transform;
+				string[] parts = name.Split('/');
+				int i = parts.Length - 1;
+				for (; i >= 0 && t != null && t.name == parts[i]; i--) t = t.parent;
+				if (i < 0) return go;
+			}
 			return null;
 		}
 
