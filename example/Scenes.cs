@@ -145,7 +145,7 @@ public static class Scenes
 		{
 			GameObject turret = Obj(turrets[i] + "_" + i, ship.transform, new Vector3(0, 2, i * 2 - length / 4), typeof(ShipComponent));
 			turret.GetComponent<ShipComponent>().type = turrets[i];
-			turret.transform.localRotation = Quaternion.Euler(0, 180, 0);
+			turret.transform.localRotation = Quaternion.Euler(0, 90, 0);
 			if (turrets[i] == Type.LASER_TURRET) turret.AddComponent<LaserTurretScript>().gameObject.AddComponent<ParticleSystem>().range = 100;
 		}
 		return Engine.MakePrefab(ship);
@@ -219,7 +219,7 @@ public static class Scenes
 		PlaceShip(hunter, ships, "Hunter 1", new Vector3(60, 0, 30), ShipController.TEAM.TEAM1);
 		PlaceShip(hunter, ships, "Hunter 2", new Vector3(90, 0, 30), ShipController.TEAM.TEAM1);
 		PlaceShip(hunter, ships, "Raider", new Vector3(220, 0, 100), ShipController.TEAM.TEAM2).AddComponent<AI>();
-		PlaceShip(frigate, ships, "Guard", new Vector3(0, 0, -80), ShipController.TEAM.TEAM2).AddComponent<AI>().AIBehaviour = AI.Behaviour.DEFENSIVE;
+		PlaceShip(frigate, ships, "Guard", new Vector3(80, 0, 0), ShipController.TEAM.TEAM2).AddComponent<AI>().AIBehaviour = AI.Behaviour.DEFENSIVE;
 
 		GameObject asteroid = Mesh("Asteroid", null, Vector3.zero, Mat("Rock", new Color(0.4f, 0.35f, 0.3f)));
 		asteroid.transform.localScale = new Vector3(8, 8, 8);
