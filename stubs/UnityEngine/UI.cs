@@ -33,11 +33,11 @@ namespace UnityEngine.Events
 		{
 			foreach (PersistentCall c in calls.ToArray())
 			{
+				if (!c.target) continue;
 				object[] args = c.argument != null ? new object[] { c.argument } : dynamicArgs;
-				MethodInfo m = c.target ? c.target.GetType().GetMethods().FirstOrDefault(x => x.Name == c.methodName && x.GetParameters().Length == args.Length) : null;
-				if (m == null) args = new object[0];
-				m ??= c.target ? c.target.GetType().GetMethod(c.methodName, Type.EmptyTypes) : null;
-				if (m != null) Engine.Guard(() => m.Invoke(c.target, args));
+				MethodInfo m = c.target.GetType().GetMethods().FirstOrDefault(x => x.Name == c.methodName && x.GetParameters().Length == args.Length)
+					?? c.target.GetType().GetMethod(c.methodName, Type.EmptyTypes);
+				if (m != null) Engine.Guard(() => m.Invoke(c.target, m.GetParameters().Length == 0 ? null : args));
 			}
 		}
 	}
