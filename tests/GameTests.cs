@@ -241,7 +241,7 @@ public class GameTests
 		Assert.All(Cruiser.components.Where(c => c.type == ShipComponentDefinition.ComponentType.PLASMA_TURRET), c => Assert.False(c.enabledComp));
 		Run("press EnableShieldRecharge/Box");
 		Assert.False(Cruiser.shieldRegen);
-		string firing = Run("click 804 354 1", "wait 0.5", "look");
+		string firing = Run("click 804 354 1", "wait 0.3", "look");
 		Assert.DoesNotContain("PlasmaShot(Clone)", firing);
 		Assert.Contains("Missile(Clone)", firing);
 		string hunter = Run("click 761 414", "look");

@@ -96,7 +96,7 @@ namespace UnityEngine
 			if (m != null) Guard(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : args));
 		}
 
-		public static void SendMessage(GameObject go, string message, params object[] args)
+		internal static void SendMessage(GameObject go, string message, params object[] args)
 		{
 			foreach (Component c in go.components.ToArray())
 				if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed) Send(mb, message, args);
