@@ -65,6 +65,8 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> Live() => objects.ToArray().Where(go => !go.destroyed && go.activeInHierarchy && !go.isAsset);
 
+		internal static List<T> LiveComponents<T>() => Live().SelectMany(go => go.components.OfType<T>()).ToList();
+
 		internal static IEnumerable<T> Running<T>() where T : Behaviour
 		{
 			foreach (GameObject go in Live())

@@ -24,14 +24,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { if (obj is not null) Engine.pendingDestroy.Add(obj); }
 		public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).transform.root.gameObject.kept = true;
 
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> found = new List<T>();
-			foreach (GameObject go in Engine.Live())
-				foreach (Component c in go.components)
-					if (c is T t) found.Add(t);
-			return found.ToArray();
-		}
+		public static T[] FindObjectsOfType<T>() where T : Object => Engine.LiveComponents<T>().ToArray();
 
 		public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
@@ -155,10 +148,10 @@ namespace UnityEngine
 		// A name, or an a/b path that ends at the object, among the active objects.
 		public static GameObject Find(string name)
 		{
+			string[] parts = name.Split('/');
 			foreach (GameObject go in Engine.Live())
 			{
 				Transform t = go.transform;
-				string[] parts = name.Split('/');
 				int i = parts.Length - 1;
 				for (; i >= 0 && t != null && t.name == parts[i]; i--) t = t.parent;
 				if (i < 0) return go;

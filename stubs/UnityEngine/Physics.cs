@@ -84,7 +84,7 @@ namespace UnityEngine
 			contacts.Clear();
 		}
 
-		static List<Collider> Colliders() => Engine.Live().SelectMany(go => go.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+		static List<Collider> Colliders() => Engine.LiveComponents<Collider>().Where(c => c.enabled).ToList();
 
 		// The boxes along a ray, nearest first; a box that holds the origin is hit at distance 0.
 		static List<RaycastHit> RaycastAll(Ray ray, float maxDistance)
@@ -130,13 +130,13 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.fixedDeltaTime;
-			foreach (Rigidbody rb in Engine.Live().SelectMany(go => go.components.OfType<Rigidbody>()).ToList())
+			foreach (Rigidbody rb in Engine.LiveComponents<Rigidbody>())
 			{
 				rb.transform.position += rb.velocity * dt;
 				if (!rb.freezeRotation && rb.angularVelocity != Vector3.zero)
 					rb.transform.Rotate(rb.angularVelocity.x * dt, rb.angularVelocity.y * dt, rb.angularVelocity.z * dt);
 			}
-			foreach (ParticleSystem ps in Engine.Live().SelectMany(go => go.components.OfType<ParticleSystem>()).Where(p => p.isPlaying).ToList())
+			foreach (ParticleSystem ps in Engine.LiveComponents<ParticleSystem>().Where(p => p.isPlaying))
 				foreach (RaycastHit hit in RaycastAll(new Ray(ps.transform.position, ps.transform.forward), ps.range))
 					Engine.SendMessage(ps.gameObject, "OnParticleCollision", hit.collider.gameObject);
 
