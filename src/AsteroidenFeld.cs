@@ -13,7 +13,7 @@ public class AsteroidenFeld : MonoBehaviour {
     public int min_asteroid_amount = 10;
     // Start is called before the first frame update
     void Start() {
-        for(int x = 0; x < Random.Range(min_asteroid_amount, max_asteroid_amount); x++) {
+        for(int x = 0, amount = Random.Range(min_asteroid_amount, max_asteroid_amount); x < amount; x++) {
         
             float range = Random.Range(5, this.range);
             float rand = Random.Range(0, 360) / (Mathf.PI * 2);

@@ -79,7 +79,7 @@ public class CameraController : MonoBehaviour
         // rotation
         pan += new Vector3(0, Input.GetAxis("Rotation"), 0);
 
-        transform.Translate(translate * zoom_level * (Input.GetKey(KeyCode.LeftShift) ? 1 : shiftMultiplier) * Time.deltaTime);
+        transform.Translate(translate * zoom_level * (Input.GetKey(KeyCode.LeftShift) ? shiftMultiplier : 1) * Time.deltaTime);
 
         // vertical camera boundaries check
         Vector3 pos = transform.position;
@@ -105,7 +105,7 @@ public class CameraController : MonoBehaviour
         // camera panning?
         if (translate != Vector3.zero || pan != cam.transform.eulerAngles) // a input event happened
         {
-            if (transform.position.y < StartPanning - ZoomMin)
+            if (transform.position.y < StartPanning)
             {
                 float value = (transform.position.y - ZoomMin) * 100f / (StartPanning - ZoomMin);
                 float offset = (maxPanning - minPanning) / 100f * value;

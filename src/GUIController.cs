@@ -108,7 +108,7 @@ public class GUIController : MonoBehaviour {
     }
 
     public void removeShipDisplayIfIsShipController(ShipController sc) {
-        if (display.Equals(sc)) {
+        if (display != null && display.Equals(sc)) {
             removeShipDisplay();
         }
     }
@@ -198,10 +198,11 @@ public class GUIController : MonoBehaviour {
     }
 
     public void addShipToSelection(ShipController sc) {
-        if (!selected_ships.Contains(sc)) {
-            selected_ships.Add(sc);
+        if (selected_ships.Contains(sc)) {
+            return;
         }
 
+        selected_ships.Add(sc);
         sc.setSelected(true);
 
 
@@ -216,13 +217,14 @@ public class GUIController : MonoBehaviour {
     }
 
     public void removeShipFromSelection(ShipController sc) {
+        bool wasSelected = selected_ships.Contains(sc);
         if (selected_ships.Contains(sc)) {
             selected_ships.Remove(sc);
         }
 
         sc.setSelected(false);
 
-        if (table.ContainsKey(sc.ship_type)) {
+        if (wasSelected && table.ContainsKey(sc.ship_type)) {
             table[sc.ship_type] = ((int)table[sc.ship_type]) - 1;
 
             if (((int)table[sc.ship_type]) <= 0) {
@@ -320,6 +322,7 @@ public class GUIController : MonoBehaviour {
             if (selected_ships[0].team_membership == ShipController.TEAM.TEAM1) {
                 selected_ships[0].setTargetVector(towards);
                 selected_ships[0].max_speed_temp = selected_ships[0].max_speed;
+                selected_ships[0].max_accleration_temp = selected_ships[0].max_accleration;
                 insertNewPosMarker(new Vector2(towards.x, towards.z));
             }
         }

@@ -39,9 +39,10 @@ public class HoverText : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 			hoverText.sizeDelta = new Vector2(width, 20);
 
 		hoverText.GetComponentInChildren<Text>().text = info;
-		if((hoverText.position.x + hoverText.sizeDelta.x / 2) > Screen.width)
+		float halfWidth = hoverText.sizeDelta.x / 2 * Screen.width / CanvasWidth;
+		if((hoverText.position.x + halfWidth) > Screen.width)
         {
-			hoverText.position = new Vector3(Screen.width - hoverText.sizeDelta.x / 2, hoverText.position.y, hoverText.position.z);
+			hoverText.position = new Vector3(Screen.width - halfWidth, hoverText.position.y, hoverText.position.z);
 		}
 	}
 

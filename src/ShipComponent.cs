@@ -25,7 +25,7 @@ public class ShipComponent : MonoBehaviour {
     // Start is called before the first frame update
     void Start() {
         ship_ref = ShipComponents.current.GetDefinitionOfComponent(type);
-        time = ship_ref.reload_delay - Random.Range(0, 1);
+        time = ship_ref.reload_delay - Random.Range(0f, 1f);
         shipController = transform.parent.GetComponent<ShipController>();
     }
 

@@ -173,6 +173,7 @@ public class GameTests
 	public void ProjectilesExpireAndAHomingOneDiesWithItsTarget()
 	{
 		StartGame(calm: true);
+		foreach (ShipComponent c in Cruiser.components) c.time = c.ship_ref.reload_delay;
 		Run("click 640 354", "click 804 354 1", "wait 0.1");
 		Object.Destroy(GameObject.Find("Guard"));
 		string flying = Run("wait 0.04", "look");
@@ -213,6 +214,7 @@ public class GameTests
 		Assert.Contains("Explosion(Clone): mesh", after);
 		Assert.DoesNotContain("UnitItem(Clone)", after);
 		Assert.DoesNotContain("HealthBar(Clone)", after);
+		GUIController.current.removeShipDisplayIfIsShipController(Ship("Guard"));
 	}
 
 	[Fact]
