@@ -14,7 +14,7 @@ public class Asteroid : MonoBehaviour {
 
     void OnCollisionEnter(Collision collision) {
         try {
-            collision.gameObject.GetComponent<ShipController>().DoDamage(null, Mathf.RoundToInt(Random.Range(50, 250)), 0, true);
+            collision.gameObject.GetComponent<ShipController>().DoDamage(null, Random.Range(50, 250), 0, true);
         } catch (System.Exception e) {
 
         }

@@ -15,7 +15,7 @@ public class CameraMover : MonoBehaviour
 		foreach (Transform item in menuParent.transform)
 		{
 			item.parent = menuParent;
-			if ((bool)menuParent)
+			if (menuParent)
 			{
 				item.gameObject.SetActive(false);
 			}
@@ -25,10 +25,10 @@ public class CameraMover : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		if ((bool)currentMount)
+		if (currentMount)
 		{
-			base.transform.position = Vector3.Lerp(base.transform.position, currentMount.position, moveSpeed * Time.fixedDeltaTime);
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, currentMount.rotation, rotateSpeed * Time.fixedDeltaTime);
+			transform.position = Vector3.Lerp(transform.position, currentMount.position, moveSpeed * Time.fixedDeltaTime);
+			transform.rotation = Quaternion.Slerp(transform.rotation, currentMount.rotation, rotateSpeed * Time.fixedDeltaTime);
 		}
 	}
 

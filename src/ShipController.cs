@@ -264,7 +264,7 @@ public class ShipController : MonoBehaviour {
             // Any exception while spawning the explosion or updating the GUI is swallowed, so
             // Destroy always runs for a dead ship.
             try {
-                GameObject go = (GameObject)Instantiate(ShipTypes.current.explosionPrefab, transform.Find("Hull").position, transform.rotation);
+                GameObject go = Instantiate(ShipTypes.current.explosionPrefab, transform.Find("Hull").position, transform.rotation);
                 go.transform.localScale = ShipTypes.current.getDefintionFromType(ship_type).explosionScale;
 
                 GUIController.current.removeShipFromSelection(this);
