@@ -210,8 +210,7 @@ public class AI : MonoBehaviour
 
 	public Vector3 LerpByDistance(Vector3 A, Vector3 B, float x)
 	{
-		Vector3 P = x * Vector3.Normalize(B - A) + A;
-		return P;
+		return x * Vector3.Normalize(B - A) + A;
 	}
 
 	public void changeStateToIdle()

@@ -350,11 +350,11 @@ public class GUIController : MonoBehaviour {
     }
 
     private void insertNewPosMarker(Vector2 vec) {
-        GameObject gToZone = Instantiate<GameObject>(navMarkerPrefab, new Vector3(vec.x, 0, vec.y), navMarkerPrefab.transform.rotation, MarkerParent);
+        Instantiate<GameObject>(navMarkerPrefab, new Vector3(vec.x, 0, vec.y), navMarkerPrefab.transform.rotation, MarkerParent);
     }
 
     private void insertAttackMarker(Vector2 vec) {
-        GameObject gToZone = Instantiate<GameObject>(attackMarkerPrefab, new Vector3(vec.x, 0, vec.y), attackMarkerPrefab.transform.rotation, MarkerParent);
+        Instantiate<GameObject>(attackMarkerPrefab, new Vector3(vec.x, 0, vec.y), attackMarkerPrefab.transform.rotation, MarkerParent);
     }
 
 }

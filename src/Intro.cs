@@ -59,8 +59,7 @@ public class Intro : MonoBehaviour
 			alpha -= fadeDir * fadeSpeed * Time.deltaTime;
 			alpha = Mathf.Clamp01(alpha);
 		}
-		Color color = GUI.color;
-		GUI.color = new Color(color.r, GUI.color.g, GUI.color.b, alpha);
+		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 		GUI.depth = drawDepth;
 		GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), IntroTexture);
 	}

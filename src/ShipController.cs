@@ -148,10 +148,9 @@ public class ShipController : MonoBehaviour {
 
 
     void Update() {
-        Vector3 currentPosition = transform.position;
         // Distance is measured on the X/Z plane only, so height differences never keep a ship
         // moving.
-        float dis2d = Vector2.Distance(new Vector2(currentPosition.x, transform.position.z), new Vector2(target_position.x, target_position.z));
+        float dis2d = Vector2.Distance(new Vector2(transform.position.x, transform.position.z), new Vector2(target_position.x, target_position.z));
 
         if (dis2d > 2) {
 
