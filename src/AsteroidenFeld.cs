@@ -15,11 +15,11 @@ public class AsteroidenFeld : MonoBehaviour {
     void Start() {
         for(int x = 0, amount = Random.Range(min_asteroid_amount, max_asteroid_amount); x < amount; x++) {
         
-            float range = Random.Range(5, this.range);
-            float rand = Random.Range(0, 360) / (Mathf.PI * 2);
+            float distance = Random.Range(5, this.range);
+            float angle = Random.Range(0, 360) / (Mathf.PI * 2);
 
-            float dx = range * Mathf.Cos(rand);
-            float dy = range * Mathf.Sin(rand);
+            float dx = distance * Mathf.Cos(angle);
+            float dy = distance * Mathf.Sin(angle);
 
             GameObject ast = Instantiate<GameObject>(asteroids[Random.Range(0, asteroids.Length)], this.transform);
             ast.layer = 9;

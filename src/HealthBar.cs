@@ -53,24 +53,24 @@ public class HealthBar : MonoBehaviour {
         }
     }
 
-    public void setHealthDisplay(float min, float max) {
-        setHealthDisplay(100 * (min / max));
+    public void setHealthDisplay(float current, float max) {
+        setHealthDisplay(100 * (current / max));
     }
 
     public void setHealthDisplay(float percent) {
         setFillAmount(healthBar, percent);
     }
 
-    public void setShieldDisplay(float min, float max) {
-        setShieldDisplay(100 * (min / max));
+    public void setShieldDisplay(float current, float max) {
+        setShieldDisplay(100 * (current / max));
     }
 
     public void setShieldDisplay(float percent) {
         setFillAmount(shieldBar, percent);
     }
 
-    public void setEnergyDisplay(float min, float max) {
-        setEnergyDisplay(100 * (min / max));
+    public void setEnergyDisplay(float current, float max) {
+        setEnergyDisplay(100 * (current / max));
     }
 
     public void setEnergyDisplay(float percent) {

@@ -24,11 +24,11 @@ public class MainMenu : MonoBehaviour
 
 	public void StartNewGame()
 	{
-		InputField componentInChildren = GameObject.Find("FleetNamePanel").GetComponentInChildren<InputField>();
-		InputField componentInChildren2 = GameObject.Find("ShipNamePanel").GetComponentInChildren<InputField>();
+		InputField fleetNameField = GameObject.Find("FleetNamePanel").GetComponentInChildren<InputField>();
+		InputField shipNameField = GameObject.Find("ShipNamePanel").GetComponentInChildren<InputField>();
 		SaveGame.current.isNewGame = true;
-		SaveGame.current.fleet_name = ((componentInChildren.text.Length <= 0) ? componentInChildren.placeholder.GetComponent<Text>().text : componentInChildren.text);
-		SaveGame.current.command_ship_name = ((componentInChildren2.text.Length <= 0) ? componentInChildren2.placeholder.GetComponent<Text>().text : componentInChildren2.text);
+		SaveGame.current.fleet_name = fleetNameField.text.Length <= 0 ? fleetNameField.placeholder.GetComponent<Text>().text : fleetNameField.text;
+		SaveGame.current.command_ship_name = shipNameField.text.Length <= 0 ? shipNameField.placeholder.GetComponent<Text>().text : shipNameField.text;
 		SaveGame.current.command_ship_index = shipSelectionIndex;
 		SceneManager.LoadScene("game");
 	}
@@ -45,10 +45,10 @@ public class MainMenu : MonoBehaviour
 
 	private void ChangeImage(int direction)
 	{
-		int num = -1;
+		int index = -1;
 		if (direction == 0)
 		{
-			num = shipSelectionIndex;
+			index = shipSelectionIndex;
 		}
 		else if (direction > 0)
 		{
@@ -56,17 +56,17 @@ public class MainMenu : MonoBehaviour
 			{
 				if (ShipTypes.current.ship_types[i].isCommandShip)
 				{
-					num = i;
+					index = i;
 					break;
 				}
 			}
-			if (num == -1)
+			if (index == -1)
 			{
-				for (int j = 0; j < ShipTypes.current.ship_types.Length; j++)
+				for (int i = 0; i < ShipTypes.current.ship_types.Length; i++)
 				{
-					if (ShipTypes.current.ship_types[j].isCommandShip)
+					if (ShipTypes.current.ship_types[i].isCommandShip)
 					{
-						num = j;
+						index = i;
 						break;
 					}
 				}
@@ -74,38 +74,38 @@ public class MainMenu : MonoBehaviour
 		}
 		else
 		{
-			for (int num2 = shipSelectionIndex - 1; num2 >= 0; num2--)
+			for (int i = shipSelectionIndex - 1; i >= 0; i--)
 			{
-				if (ShipTypes.current.ship_types[num2].isCommandShip)
+				if (ShipTypes.current.ship_types[i].isCommandShip)
 				{
-					num = num2;
+					index = i;
 					break;
 				}
 			}
-			if (num == -1)
+			if (index == -1)
 			{
-				for (int num3 = ShipTypes.current.ship_types.Length - 1; num3 >= 0; num3--)
+				for (int i = ShipTypes.current.ship_types.Length - 1; i >= 0; i--)
 				{
-					if (ShipTypes.current.ship_types[num3].isCommandShip)
+					if (ShipTypes.current.ship_types[i].isCommandShip)
 					{
-						num = num3;
+						index = i;
 						break;
 					}
 				}
 			}
 		}
-		if (num == -1)
+		if (index == -1)
 		{
 			return;
 		}
 		foreach (Transform item in shipPreviewParent)
 		{
-			Object.Destroy(item.gameObject);
+			Destroy(item.gameObject);
 		}
-		GameObject gameObject = Object.Instantiate(ShipTypes.current.ship_types[num].shipPrefab.transform.Find("Hull").gameObject, shipPreviewParent);
-		gameObject.transform.localScale = gameObject.transform.localScale / 200f * ShipTypes.current.ship_types[num].previewScale;
-		gameObject.transform.localPosition = Vector3.zero;
-		Material[] materials = gameObject.GetComponent<MeshRenderer>().materials;
+		GameObject preview = Instantiate(ShipTypes.current.ship_types[index].shipPrefab.transform.Find("Hull").gameObject, shipPreviewParent);
+		preview.transform.localScale = preview.transform.localScale / 200f * ShipTypes.current.ship_types[index].previewScale;
+		preview.transform.localPosition = Vector3.zero;
+		Material[] materials = preview.GetComponent<MeshRenderer>().materials;
 		foreach (Material material in materials)
 		{
 			if (material.name.Equals("Accent") || material.name.Equals("Accent (Instance)"))
@@ -113,9 +113,9 @@ public class MainMenu : MonoBehaviour
 				material.color = SaveGame.current.fleetColor;
 			}
 		}
-		newGameShipPreviewText.text = ShipTypes.current.ship_types[num].ShipName;
-		newGameShipPreview.sprite = ShipTypes.current.ship_types[num].unitIcon;
-		shipSelectionIndex = num;
+		newGameShipPreviewText.text = ShipTypes.current.ship_types[index].ShipName;
+		newGameShipPreview.sprite = ShipTypes.current.ship_types[index].unitIcon;
+		shipSelectionIndex = index;
 	}
 
 	public void PreviousShip()

@@ -84,10 +84,10 @@ public class ShipController : MonoBehaviour {
         // Accent, as shared or as an instance.
         if (team_membership == TEAM.TEAM1) {
             //Change Fleet color
-            Material[] m = transform.Find("Hull").GetComponent<MeshRenderer>().materials;
-            foreach (Material d in m) {
-                if (d.name.Equals("Accent") || d.name.Equals("Accent (Instance)")) {
-                    d.color = SaveGame.current.fleetColor;
+            Material[] materials = transform.Find("Hull").GetComponent<MeshRenderer>().materials;
+            foreach (Material material in materials) {
+                if (material.name.Equals("Accent") || material.name.Equals("Accent (Instance)")) {
+                    material.color = SaveGame.current.fleetColor;
                 }
             }
         }
@@ -137,10 +137,10 @@ public class ShipController : MonoBehaviour {
 
     public void setTargetVector(Vector3 towards) {
         target_position = towards;
-        float dis2d = Vector3.Distance(transform.position, towards);
+        float distance = Vector3.Distance(transform.position, towards);
 
         // Orders closer than 15 units in 3D are ignored, and the ship holds its current position.
-        if (dis2d < 15) {
+        if (distance < 15) {
             target_position = transform.position;
         }
 
