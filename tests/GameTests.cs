@@ -1,4 +1,4 @@
-// Jobs of the game scene, from the example's scenes, driven by pointer, keys and UI presses.
+// The game scene, built from the example's scenes, driven by pointer, keys and UI presses.
 // On screen at the start: Cruiser (640, 354), Hunter 1 (761, 414), Hunter 2 (821, 414),
 // Guard (804, 354), Raider (1067, 545); the ground at (500, 500).
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs of the intro and the main menu, driven through the example host as a player would.
+// The intro and the main menu, driven through the example host as a player would.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
