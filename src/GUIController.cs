@@ -217,10 +217,7 @@ public class GUIController : MonoBehaviour {
     }
 
     public void removeShipFromSelection(ShipController sc) {
-        bool wasSelected = selected_ships.Contains(sc);
-        if (wasSelected) {
-            selected_ships.Remove(sc);
-        }
+        bool wasSelected = selected_ships.Remove(sc);
 
         sc.setSelected(false);
 
